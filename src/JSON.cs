@@ -89,7 +89,7 @@ namespace CaptchaService
                     number.Contains(StringPool.PooledString175()))
                        ? double.Parse(number.Replace(StringPool.PooledString173(), CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator),
                                       NumberStyles.Float)
-                       : int.Parse(number, NumberStyles.Integer);
+                       : (object)int.Parse(number, NumberStyles.Integer);
         }
 
         protected string ParseString()
