@@ -37,5 +37,8 @@ namespace CaptchaService
 
 		/// <summary>Whether the whole response has been read.</summary>
 		public bool IsComplete;
+
+		/// <summary>Why the request or the reading of its response failed, if it did.</summary>
+		public Exception Error;
 	}
 }

@@ -46,11 +46,11 @@ namespace CaptchaService
         }
 
         /// <summary>
-        /// if the char is - or a digit, or (unless it starts a number) . e or E, true
+        /// if the char is - or a digit, or (unless it starts a number) . e E or +, true
         /// </summary>
         protected static bool IsNumeric(char character, bool isStart)
         {
-            return '-' == character || char.IsDigit(character) || (!isStart && ('.' == character || 'e' == character || 'E' == character));
+            return '-' == character || char.IsDigit(character) || (!isStart && ('.' == character || 'e' == character || 'E' == character || '+' == character));
         }
 
         protected static bool IsNumeric(char character)

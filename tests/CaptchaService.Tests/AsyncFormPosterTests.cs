@@ -9,30 +9,42 @@ namespace CaptchaService.Tests
 {
 	public class AsyncFormPosterTests
 	{
-		[Fact]
-		public async Task PostsEncodedFormAndReturnsReplyText()
+		static HttpListener Listen(out string url)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
 			probe.Stop();
 
-			using var listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			var listener = new HttpListener();
+			listener.Prefixes.Add(url);
 			listener.Start();
-			var received = Task.Run(async () =>
+			return listener;
+		}
+
+		static Task<string> Answer(HttpListener listener, int status, string text)
+		{
+			return Task.Run(async () =>
 			{
 				var context = await listener.GetContextAsync();
 				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 				string seen = context.Request.HttpMethod + " " + context.Request.ContentType + " " + body;
-				byte[] reply = Encoding.UTF8.GetBytes("thanks, café");
+				byte[] reply = Encoding.UTF8.GetBytes(text);
+				context.Response.StatusCode = status;
 				context.Response.OutputStream.Write(reply, 0, reply.Length);
 				context.Response.Close();
 				return seen;
 			});
+		}
+
+		[Fact]
+		public async Task PostsEncodedFormAndReturnsReplyText()
+		{
+			using var listener = Listen(out string url);
+			var received = Answer(listener, 200, "thanks, café");
 
 			var poster = new AsyncFormPoster();
-			string text = poster.PostForm(new[] { "name", "a b&c", "n", "1" }, "http://127.0.0.1:" + port + "/form");
+			string text = poster.PostForm(new[] { "name", "a b&c", "n", "1" }, url + "form");
 
 			Assert.Equal("thanks, café", text);
 			Assert.Equal("POST application/x-www-form-urlencoded name=a%20b%26c&n=1", await received);
@@ -41,12 +53,37 @@ namespace CaptchaService.Tests
 		}
 
 		[Fact]
-		public void BadUrlSetsErrorMessageAndReturnsEmptyText()
+		public async Task SamePosterPostsAgainAfterCancelAndAfterAReply()
+		{
+			using var listener = Listen(out string url);
+			var poster = new AsyncFormPoster();
+
+			var held = Task.Run(() => poster.PostForm(new[] { "n", "1" }, url));
+			await listener.GetContextAsync();
+			poster.Cancel();
+			Assert.Equal("", await held);
+
+			var second = Answer(listener, 200, "second");
+			Assert.Equal("second", poster.PostForm(new[] { "n", "2" }, url));
+			await second;
+			var third = Answer(listener, 200, "third");
+			Assert.Equal("third", poster.PostForm(new[] { "n", "3" }, url));
+			await third;
+		}
+
+		[Fact]
+		public async Task FailuresSetErrorMessageAndReturnEmptyText()
 		{
 			var poster = new AsyncFormPoster();
 
 			Assert.Equal("", poster.PostForm(new[] { "a", "b" }, "not a url"));
 			Assert.NotEmpty(poster.ErrorMessage);
+
+			using var listener = Listen(out string url);
+			var answered = Answer(listener, 500, "");
+			Assert.Equal("", poster.PostForm(new[] { "a", "b" }, url));
+			Assert.Contains("500", poster.ErrorMessage);
+			await answered;
 		}
 	}
 }
