@@ -27,7 +27,7 @@ namespace CaptchaService
 		public Stream ResponseStream;
 
 		/// <summary>The block of the response body that was read last.</summary>
-		public byte[] Buffer = new byte[1024];
+		public byte[] Buffer = new byte[AsyncFormPoster.BufferSize];
 
 		/// <summary>Decodes the response body's bytes.</summary>
 		public Decoder Decoder = Encoding.UTF8.GetDecoder();
