@@ -104,18 +104,15 @@ namespace CaptchaService
 			{
 				for (int i = 0; i < elements.Length; i++)
 				{
-					FileInfo file;
-					DirectoryInfo subdir;
-
 					if (elements[i] is FileInfo)
 					{
-						file = (FileInfo)elements[i];
+						FileInfo file = (FileInfo)elements[i];
 						string encodedFileName = WebUtility.HtmlEncode(file.Name);
 						builder.Append(String.Format(StringPool.PooledString194(), file.LastWriteTime, file.Length, encodedFileName, encodedFileName));
 					}
 					else if (elements[i] is DirectoryInfo)
 					{
-						subdir = (DirectoryInfo)elements[i];
+						DirectoryInfo subdir = (DirectoryInfo)elements[i];
 						string encodedDirName = WebUtility.HtmlEncode(subdir.Name);
 						builder.Append(String.Format(StringPool.PooledString195(), subdir.LastWriteTime, encodedDirName, encodedDirName));
 					}

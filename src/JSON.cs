@@ -77,13 +77,12 @@ namespace CaptchaService
         protected object ParseNumber()
         {
             StringBuilder builder = new StringBuilder();
-            string number;
             do
             {
                 builder.Append(this.jsonText[this.position++]);
             } while (!this.IsAtEnd && JsonParser.IsNumeric(this.jsonText[this.position]));
 
-            number = builder.ToString();
+            string number = builder.ToString();
             return (number.Contains(StringPool.PooledString173()) ||
                     number.Contains(StringPool.PooledString174()) ||
                     number.Contains(StringPool.PooledString175()))
