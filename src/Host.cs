@@ -135,8 +135,10 @@ namespace CaptchaService
 			int read;
 			while (length < buffer.Length && (read = stream.Read(buffer, length, buffer.Length - length)) > 0)
 			{
+				// only the new bytes, and the two before them, can complete the blank line
+				int start = Math.Max(0, length - 2);
 				length += read;
-				string text = Encoding.Latin1.GetString(buffer, 0, length);
+				string text = Encoding.Latin1.GetString(buffer, start, length - start);
 				if (text.Contains("\n\r\n") || text.Contains("\n\n"))
 					break;
 			}
